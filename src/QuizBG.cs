@@ -518,7 +518,7 @@ public class QuizBG : MonoBehaviour
             // アイテム詳細を設定
             scene.StartDetailWindow( detailItemId );
 
-            scene.StartSaveData();
+            scene.StartGameSave();
         }
 
         /// <summary>
@@ -624,7 +624,7 @@ public class QuizBG : MonoBehaviour
                     {
                         GlobalData.SetFlag( setFlag );
                     }
-                    scene.StartSaveData();
+                    scene.StartGameSave();
                     scene.ClickNG( false );
                     // Cleared last so the open runs only once.
                     m_phase = 0;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class TitleScene : ParentScene
 {
@@ -44,7 +43,7 @@ public class TitleScene : ParentScene
         }
 
         // In Japanese the language button is hidden, so its text is left unset.
-        if( AliLanguage.g_lang != AliLanguage.ALI_LANGUAGE.ALI_LANGUAGE_JA )
+        if( RenterixLanguage.g_lang != RenterixLanguage.RENTERIX_LANGUAGE.RENTERIX_LANGUAGE_JA )
         {
             if( GlobalData.IsLangChange() )
             {
@@ -63,7 +62,7 @@ public class TitleScene : ParentScene
    
 		ChangeSetLang();
 
-        if( AliLanguage.g_lang == AliLanguage.ALI_LANGUAGE.ALI_LANGUAGE_JA )
+        if( RenterixLanguage.g_lang == RenterixLanguage.RENTERIX_LANGUAGE.RENTERIX_LANGUAGE_JA )
         {
             m_langBtn.SetActive( false );
         }
@@ -224,12 +223,12 @@ public class TitleScene : ParentScene
 		// Toggles: when IsLangChange is true NON is set, otherwise JA.
 		if( GlobalData.IsLangChange() )
 		{
-			GlobalData.ChangeLanguage(AliLanguage.ALI_LANGUAGE.ALI_LANGUAGE_NON);
+			GlobalData.ChangeLanguage(RenterixLanguage.RENTERIX_LANGUAGE.RENTERIX_LANGUAGE_NON);
             CancelSePlay();
 		}
 		else
 		{
-			GlobalData.ChangeLanguage(AliLanguage.ALI_LANGUAGE.ALI_LANGUAGE_JA);
+			GlobalData.ChangeLanguage(RenterixLanguage.RENTERIX_LANGUAGE.RENTERIX_LANGUAGE_JA);
             KetteiSePlay();
 		}
 		// The texts are refreshed after the change, then the menu's.
