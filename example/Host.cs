@@ -76,11 +76,11 @@ public class Host
 				Show();
 				return;
 			case "down":
-				Pointer( words, true );
+				Pointer( words );
 				PointerDown();
 				break;
 			case "move":
-				Pointer( words, true );
+				Pointer( words );
 				break;
 			case "up":
 				Input.mouseButton0 = false;
@@ -92,10 +92,10 @@ public class Host
 		RunFrames( FRAMES_PER_SECOND );
 	}
 
-	static void Pointer( string[] words, bool down )
+	static void Pointer( string[] words )
 	{
 		Input.mousePosition = new Vector3( float.Parse( words[1], CultureInfo.InvariantCulture ), float.Parse( words[2], CultureInfo.InvariantCulture ), 0 );
-		Input.mouseButton0 = down;
+		Input.mouseButton0 = true;
 	}
 
 	// As the event system does: the active event trigger under the pointer gets the press.
@@ -124,7 +124,7 @@ public class Host
 		int argCount = words.Length - 2;
 		foreach( Component c in go.GetComponents<Component>() ){
 			MethodInfo method = c.GetType().GetMethods( BindingFlags.Instance | BindingFlags.Public )
-				.FirstOrDefault( m => m.Name == words.ElementAtOrDefault( 1 ) && m.GetParameters().Length == argCount && argCount <= 1 );
+				.FirstOrDefault( m => argCount >= 0 && m.Name == words[1] && m.GetParameters().Length == Math.Min( argCount, 1 ) );
 			if( method != null ){
 				object[] args = argCount == 0 ? null : new[] { Parse( words[2], method.GetParameters()[0].ParameterType ) };
 				try{
