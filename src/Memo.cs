@@ -693,7 +693,7 @@ public class Memo : MonoBehaviour
 				// unaffected.
 				RenderTexture originRenderTexture = RenderTexture.active;
 				RenderTexture.active = m_renderTexture;
-				m_drawTexture.ReadPixels(new Rect(0,0,m_renderTexture.width,m_renderTexture.height), 0, AD_TIME_MAX);
+				m_drawTexture.ReadPixels(new Rect(0,0,m_renderTexture.width,m_renderTexture.height), 0, 0);
 				m_drawTexture.Apply();
 				m_drawTexture.GetPixels().CopyTo(m_buffer[buffNo], 0);
 				RenderTexture.active = originRenderTexture;

@@ -146,14 +146,13 @@ public class SaveData
 	public static SaveData SaveDataFromByte( byte[] bin )
 	{
 		int no = 0;
-		// The stored version is only used for the length check below. The returned object keeps
-		// its default version.
+		// The stored version is read but not checked. The returned object keeps its default version.
 		int ver = SetByteToInt(bin,	no);
 		no += 4;
 
-		// Returns null when the record is shorter than the 37-byte layout, so the caller starts
-		// fresh data.
-		if( (ver == 1000) && (bin.Length < SaveDataByteSize()) ){
+		// Returns null when the record is shorter than the 37-byte layout, whatever its version,
+		// so the caller starts fresh data.
+		if( bin.Length < SaveDataByteSize() ){
 			return null;	//	セーブデータ仕様不一致の場合はこのメソッドから抜けて新規データ開始
 		}
 

@@ -147,9 +147,14 @@ public class MemoTests
 		Assert.False( memo.m_undoButton.interactable );
 		Assert.Equal( WHITE, Pixel( 57, 30, 1 ) );
 
-		Play.Game( data );
+		host = Play.Game( data );
 		Assert.Equal( RED, Pixel( 57, 30 ) );
 		Assert.Equal( RED, ((Texture2D)Play.Get<UnityEngine.UI.Image>( "MemoImage" ).mainTexture).GetPixels()[57 + 30 * 64] );
+
+		System.Array.Fill( Play.Get<Memo>( "Memo" ).m_renderTexture.pixels, RED );
+		host.Execute( "Memo OnButtonPush 5" );
+		host.Execute( "GameMainScene OnWindowButton 0" );
+		Assert.Equal( RED, Pixel( 0, 0 ) );
 	}
 
 	[Fact]
