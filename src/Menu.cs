@@ -15,12 +15,12 @@ public class Menu : MonoBehaviour
 	public void MenuStart( ParentScene scene, bool game )
 	{
 		m_scene = scene;
-		ChaneText();
+		ChangeText();
 		gameObject.SetActive( true );
 	}
 
 	// 現在の言語でラベルを設定
-	public void ChaneText()
+	public void ChangeText()
 	{
 		m_bgmText.text = GlobalData.GetStringData( GlobalData.GetBGM() ? "ST_MENU010" : "ST_MENU011" );
 		m_seText.text = GlobalData.GetStringData( GlobalData.GetSE() ? "ST_MENU012" : "ST_MENU013" );
@@ -31,14 +31,14 @@ public class Menu : MonoBehaviour
 		GlobalData.SetBGM( !GlobalData.GetBGM() );
 		m_scene.BGMRestart();
 		m_scene.KetteiSePlay();
-		ChaneText();
+		ChangeText();
 	}
 
 	public void OnSEButton()
 	{
 		GlobalData.SetSE( !GlobalData.GetSE() );
 		m_scene.KetteiSePlay();
-		ChaneText();
+		ChangeText();
 	}
 
 	public void OnCloseButton()

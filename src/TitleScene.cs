@@ -234,7 +234,7 @@ public class TitleScene : ParentScene
 		// The texts are refreshed after the change, then the menu's.
 		ChangeSetLang();
         // メニューの方を更新する
-        m_menu.ChaneText();
+        m_menu.ChangeText();
 	}
 
     // 他のゲーム開始
