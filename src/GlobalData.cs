@@ -235,9 +235,9 @@ public static class GlobalData
 		return g_saveData.scriptSkip;
 	}
 
-	public static void SetLangChange( RenterixLanguage.RENTERIX_LANGUAGE jp )
+	public static void SetLangChange( RenterixLanguage.RENTERIX_LANGUAGE lang )
 	{
-		g_saveData.langChange = jp;
+		g_saveData.langChange = lang;
 		return;
 	}
 
