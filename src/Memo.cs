@@ -419,7 +419,7 @@ public class Memo : MonoBehaviour
 
 		for(int y=cy1; y<cy2; y++){
 			for(int x=cx1; x<cx2; x++){
-				m_buffer[buffNo].SetValue(m_setColor, x+(y*m_drawTexture.width));
+				m_buffer[buffNo][x+(y*m_drawTexture.width)] = m_setColor;
 			}
 		}
 	}
@@ -489,14 +489,14 @@ public class Memo : MonoBehaviour
 
 		for(int y=cy1; y<cy2; y++){
 			for(int x=cx1; x<cx2; x++){
-				Color c = (Color)m_hintBuffer.GetValue(x+(y*m_drawTexture.width));
+				Color c = m_hintBuffer[x+(y*m_drawTexture.width)];
 				// Fully transparent hint pixels take the pen colour; any other hint pixel is
 				// copied as is, so the hint shows through the stroke. This assumes m_hintBuffer
 				// has the same size as the memo texture.
 				if(c.a == 0){
 					c = m_setColor;
 				}
-				m_buffer[buffNo].SetValue(c, x+(y*m_drawTexture.width));
+				m_buffer[buffNo][x+(y*m_drawTexture.width)] = c;
 			}
 		}
 	}
